@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class Demo : MonoBehaviour {
+
+	void OnGUI(){
+	       if (GUI.Button(new Rect(200, 0, 150, 80), "Share")) {
+	           EasySDK.CallShare("分享内容","标题");
+	       }
+	       if (GUI.Button(new Rect(200, 90, 150, 80), "Feedback")) {
+	           EasySDK.CallFeedBack();
+	       }
+	   }
+
+    /// <summary>
+    /// On Android the back key arrives as Escape, so releasing it hands exit over to the ad
+    /// platform.
+    /// </summary>
+    void Update() {
+        if (Application.platform == RuntimePlatform.Android && Input.GetKeyUp(KeyCode.Escape))
+        {
+            EasySDK.CallExit();
+        }
+    }
+}
