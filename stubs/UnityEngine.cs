@@ -36,8 +36,7 @@ namespace UnityEngine
         public static void Destroy(Object obj)
         {
             obj.destroyed = true;
-            var g = obj as GameObject;
-            if (g != null)
+            if (obj is GameObject g)
             {
                 g.components.ForEach(c => c.destroyed = true);
                 Engine.objects.Remove(g);
