@@ -49,7 +49,7 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         public string tag = "Untagged";
-        public bool activeSelf = true;
+        public bool activeSelf { get; private set; } = true;
         public readonly Transform transform;
 
         public GameObject(string name)

@@ -107,17 +107,12 @@ public class ScriptTests
             sdk.SSWSdkConfig("LandscapeLeft");
 
             var manifest = File.ReadAllLines(Application.dataPath + "/Plugins/Android/AndroidManifest.xml");
-            Assert.Contains("<meta-data android:name=\"UMENG_APPKEY\" android:value=\"key1\"/>", manifest);
-            Assert.Contains("<meta-data android:name=\"weixinAppID\" android:value=\"wx2\"/>", manifest);
-            Assert.Contains("<meta-data android:name=\"weixinAppSecret\" android:value=\"wxs3\"/>", manifest);
-            Assert.Contains("<meta-data android:name=\"qqAppID\" android:value=\"qq4\"/>", manifest);
-            Assert.Contains("<meta-data android:name=\"qqAppSecret\" android:value=\"\"/>", manifest);
+            foreach (var key in new[] { "UMENG_APPKEY=key1", "weixinAppID=wx2", "weixinAppSecret=wxs3", "qqAppID=qq4", "qqAppSecret=" })
+                Assert.Contains(string.Format("<meta-data android:name=\"{0}\" android:value=\"{1}\"/>", key.Split('=')), manifest);
             Assert.Contains("android:screenOrientation=\"landscape\"", manifest);
             var header = File.ReadAllLines(Application.dataPath + "/Plugins/iOS/MyParameters.h");
-            Assert.Contains("NSString *umengAppKey = @\"key1\";", header);
-            Assert.Contains("NSString *qqAppSecret = @\"YOUR_QQ_APP_SECRET\";", header);
-            Assert.Contains("NSString *shareUrl = @\"url6\";", header);
-            Assert.Contains("NSString *adsMogokey = @\"YOUR_ADSMOGO_KEY\";", header);
+            foreach (var key in new[] { "umengAppKey=key1", "weixinAppId=wx2", "weixinAppSecret=wxs3", "qqAppId=qq4", "qqAppSecret=YOUR_QQ_APP_SECRET", "shareTitle=title5", "shareUrl=url6", "adsMogokey=YOUR_ADSMOGO_KEY" })
+                Assert.Contains(string.Format("NSString *{0} = @\"{1}\";", key.Split('=')), header);
             var image = Application.dataPath + "/Plugins/Android/res/drawable-ldpi/shareimg.jpg";
             Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, File.ReadAllBytes(image).Take(4));
 
