@@ -44,7 +44,7 @@ public class iTween : MonoBehaviour
     {
         elapsed += Time.deltaTime;
         var done = elapsed >= time - Time.deltaTime / 2;
-        var k = done ? 1 : elapsed / time;
+        var k = elapsed / time;
         var v = done ? to : new Vector3(from.x + (to.x - from.x) * k, from.y + (to.y - from.y) * k, from.z + (to.z - from.z) * k);
         if (scale) transform.localScale = v;
         else transform.position = v;
