@@ -42,11 +42,11 @@ public class EasySDK : MonoBehaviour
     [DllImport("__Internal")]
     public static extern void _purchases(string productID);
 
-    private bool isPause = true;
-
     //初始化
     private void Start()
     {
+        // The SDKs live in the app's Android side, so nothing is started in the editor or on iOS.
+        if (Application.platform != RuntimePlatform.Android) return;
         // InitUmeng sets UmengController.channel, so it must run before the onResume call that
         // passes that channel.
         UmengController.InitUmeng(umengAppKey);
@@ -88,7 +88,7 @@ public class EasySDK : MonoBehaviour
         {
             instance = this;
             DontDestroyOnLoad(gameObject);
-            BaiduController.InitBaidu(channelID);
+            if (Application.platform == RuntimePlatform.Android) BaiduController.InitBaidu(channelID);
         }
         else if (instance != this)
         {
@@ -98,11 +98,12 @@ public class EasySDK : MonoBehaviour
     }
 
     /// <summary>
-    /// This is declared without Unity's pause argument, so calls alternate: isPause starts true,
-    /// which means the first call pauses Umeng and the next one resumes it.
+    /// Unity passes true when the app goes to the background and false when it comes back,
+    /// also once at startup.
     /// </summary>
-    void OnApplicationPause()
+    void OnApplicationPause(bool isPause)
     {
+        if (Application.platform != RuntimePlatform.Android) return;
         if (isPause)
         {
             UmengController.onPause();
@@ -111,29 +112,33 @@ public class EasySDK : MonoBehaviour
         {
             UmengController.onResume(umengAppKey, UmengController.channel);
         }
-        isPause = !isPause;
     }
 
     private void OnApplicationQuit()
     {
+        if (Application.platform != RuntimePlatform.Android) return;
         UmengController.onKillProcess();
     }
 
     void UmengShare(string shareContent)
     {
+        if (Application.platform != RuntimePlatform.Android) return;
         SocialSdkController.OpenShare(shareContent);
     }
     void UmengShare(string shareContent, string shareTitle)
     {
+        if (Application.platform != RuntimePlatform.Android) return;
         SocialSdkController.OpenShare(shareContent, shareTitle);
     }
 
     void UmengFeedBack()
     {
+        if (Application.platform != RuntimePlatform.Android) return;
         UmengController.UmengFeedBack();
     }
     void ExitSSW()
     {
+        if (Application.platform != RuntimePlatform.Android) return;
         SSWPlatform.ExitSSWADS();
     }
     #region CallEasySDK

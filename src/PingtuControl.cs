@@ -66,9 +66,9 @@ public class PingtuControl : MonoBehaviour {
 				exchange(Num, LastIndex);
 				LastIndex = -1;
 			}
+			// Once the puzzle is solved, play stops, so a later click does not end it again.
+			oktest ();
 		}
-		// Runs after every click, even when play is stopped.
-		oktest ();
 	}
 	public void exchange(int Num,int LastIndex)
 	{
@@ -93,7 +93,7 @@ public class PingtuControl : MonoBehaviour {
 			var temp1 = PingtuButton[i].GetComponent<tk2dSprite>().CurrentSprite.name;
 			PingtuButton[i].GetComponent<tk2dSprite>().spriteId = PingtuButton[i].GetComponent<tk2dSprite>().GetSpriteIdByName(temp);
 			PingtuButton[j].GetComponent<tk2dSprite>().spriteId = PingtuButton[j].GetComponent<tk2dSprite>().GetSpriteIdByName(temp1);
-			PingtuButton[j].transform.localScale = new Vector3(1,1,0);
+			PingtuButton[i].transform.localScale = new Vector3(1,1,0);
 			PingtuButton[j].transform.localScale = new Vector3(1,1,0);
 		}
 	}

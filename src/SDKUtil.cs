@@ -34,9 +34,11 @@ public class SDKUtil {
             // shareimg must be marked readable in its import settings, or EncodeToPNG cannot read
             // its pixels.
             var path_shareimg = Application.dataPath + "/Plugins/Android/res/drawable-ldpi/shareimg.jpg";
-            // FileMode.Create truncates any existing file at this path.
+            // Encoded before the file is opened, since FileMode.Create truncates any existing file at
+            // this path.
+            byte[] png = shareimg.EncodeToPNG();
             BinaryWriter writer = new BinaryWriter(new FileStream(path_shareimg, FileMode.Create));
-            writer.Write(shareimg.EncodeToPNG());
+            writer.Write(png);
             writer.Flush();
             writer.Close();
             Debug.Log("commit succuss");

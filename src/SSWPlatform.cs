@@ -35,9 +35,11 @@ public class SSWPlatform {
      /// </summary>
      public static void ReportScore(string score)
     {
-         AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-         AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-         jo.Call("SSWUpdateScore", score);
+         using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+         using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+         {
+             jo.Call("SSWUpdateScore", score);
+         }
     }
 
     public static void ShowRank()

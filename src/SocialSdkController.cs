@@ -16,9 +16,11 @@ public class SocialSdkController {
     public static void OpenShare(string shareContent, string shareTitle)
     {
         Debug.Log(shareTitle);
-        AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-        jo.Call("openShare", shareContent, shareTitle);
+        using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+        using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+        {
+            jo.Call("openShare", shareContent, shareTitle);
+        }
     }
 
     public static void OpenShare(string shareContent)

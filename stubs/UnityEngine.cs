@@ -214,7 +214,7 @@ namespace UnityEngine
 
     public enum KeyCode { Escape = 27 }
 
-    public enum RuntimePlatform { Android = 11 }
+    public enum RuntimePlatform { WindowsEditor = 7, Android = 11 }
 
     public static class Random
     {
@@ -273,7 +273,8 @@ namespace UnityEngine
     {
         public static string dataPath = Path.GetFullPath("Assets");
         public static string loadedLevelName { get; internal set; }
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+        // The player is an Android one; a test may run it as another platform.
+        public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
         public static void Quit() { Engine.quitting = true; }
     }
 
@@ -286,13 +287,18 @@ namespace UnityEngine
         }
     }
 
-    // The app's Android side: each call prints one line and is kept, in order, in calls.
+    // The app's Android side: each call prints one line and is kept, in order, in calls. Off Android there is no Java
+    // VM, so making a wrapper throws.
     public class AndroidJavaObject : IDisposable
     {
         public static readonly List<string> calls = new List<string>();
         readonly string name;
 
-        public AndroidJavaObject(string name) { this.name = name; }
+        public AndroidJavaObject(string name)
+        {
+            if (Application.platform != RuntimePlatform.Android) throw new InvalidOperationException("no Java VM off Android");
+            this.name = name;
+        }
 
         public void Call(string methodName, params object[] args)
         {

@@ -53,6 +53,17 @@ public class SceneTests
             "currentActivity.initShare(YOUR_UMENG_APP_KEY, 分享标题, 分享内容, http://www.brivitra.com, True, True, True)",
             "currentActivity.initSSWAD(, 游戏大厅)",
         }, AndroidJavaObject.calls);
+
+        // In the editor there is no Android side to call.
+        Application.platform = RuntimePlatform.WindowsEditor;
+        try
+        {
+            Assert.True(Play.Load("GameScene"));
+            Do("resume", "wait 0.2", "click title");
+            Assert.False(Play.Do("quit"));
+            Assert.Empty(AndroidJavaObject.calls);
+        }
+        finally { Application.platform = RuntimePlatform.Android; }
     }
 
     [Fact]
@@ -99,6 +110,7 @@ public class SceneTests
             if (j != i) Do("click " + Tile(i), "click " + Tile(j));
         }
         Assert.Equal(pieces, Tiles());
+        Do("click " + Tile(0));
         Assert.DoesNotContain(AndroidJavaObject.calls, c => c.StartsWith("currentActivity.openShare("));
         Do("wait 2.1");
         Assert.Single(AndroidJavaObject.calls, c => c.StartsWith("currentActivity.openShare("));
@@ -127,10 +139,11 @@ public class SceneTests
     {
         Assert.True(Play.Load("GameScene"));
         AndroidJavaObject.calls.Clear();
-        Do("pause", "resume");
+        Do("resume", "pause", "resume");
         Assert.False(Play.Do("quit"));
         Assert.Equal(new[]
         {
+            "com.umeng.analytics.game.UMGameAgent.onResume(currentActivity, YOUR_UMENG_APP_KEY, 360)",
             "com.umeng.analytics.game.UMGameAgent.onPause(currentActivity)",
             "com.umeng.analytics.game.UMGameAgent.onResume(currentActivity, YOUR_UMENG_APP_KEY, 360)",
             "com.umeng.analytics.game.UMGameAgent.onKillProcess(currentActivity)",
