@@ -48,7 +48,7 @@ public class BackgroundMusicController : MonoBehaviour
         {
             // An AudioSource already on the object is reused, and its loop and playOnAwake
             // settings are left as they were.
-            audioSrc = gameObject.GetComponent<AudioSource>() as AudioSource;
+            audioSrc = gameObject.GetComponent<AudioSource>();
         }
         if (audioSrc == null)
         {

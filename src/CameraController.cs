@@ -7,7 +7,7 @@ public class CameraController : MonoBehaviour {
 
     private void Awake()
     {
-        mainCamera = gameObject.GetComponent<tk2dCamera>() as tk2dCamera;
+        mainCamera = gameObject.GetComponent<tk2dCamera>();
         // This needs a tk2dCamera on the same object with at least one resolution override; the
         // first override is forced to fit width.
         mainCamera.resolutionOverride[0].autoScaleMode = tk2dCameraResolutionOverride.AutoScaleMode.FitWidth;
