@@ -55,7 +55,7 @@ public class LevelSelectControl : MonoBehaviour {
 
 		LeftRightCondition = 1;
 
-		PingtuUp = GameObject.Find(string.Format("Up")).gameObject;
+		PingtuUp = GameObject.Find("Up");
 		// z 0.2 keeps the puzzle's top image behind the menu. Open moves it to -0.2 to bring it in
 		// front.
 		PingtuUp.transform.position = new Vector3(0,5.97f,0.2f);

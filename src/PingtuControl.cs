@@ -36,8 +36,8 @@ public class PingtuControl : MonoBehaviour {
 		{
 			PingtuButton[i] = GameObject.Find(string.Format("button{0}{1}",i/5+1,i%5+1));
 		}
-		PingtuUp = GameObject.Find(string.Format("Up")).gameObject;
-		PingtuDown = GameObject.Find(string.Format("Down")).gameObject;
+		PingtuUp = GameObject.Find("Up");
+		PingtuDown = GameObject.Find("Down");
 		changetime = 25;
 		// Default level shown before the player opens one.
 		level = 7;
