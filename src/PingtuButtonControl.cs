@@ -14,19 +14,17 @@ public class PingtuButtonControl : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		Button = GetComponent<tk2dSprite>().gameObject;
-		string tempo = Button.name;
-		int i = 0;
-		string tempostr = null;
-		foreach(char temp in tempo)
+		string digits = null;
+		foreach(char c in Button.name)
 		{
 			// Keeps the digits from the object name; ':' is also accepted. Without any digit,
 			// int.Parse fails on null.
-			if(temp >= '0' && temp <= ':')
+			if(c >= '0' && c <= ':')
 			{
-				tempostr += temp;
+				digits += c;
 			}
 		}
-		i = int.Parse(tempostr);
+		int i = int.Parse(digits);
 		// The name is button{row}{col}, both counted from 1. Example: "button23" gives 23, and 3 -
 		// 1 + (2 - 1) * 5 = 7, matching PingtuControl's i/5+1, i%5+1 lookup.
 		ButtonIndex = i%10-1+(i/10-1)*5;

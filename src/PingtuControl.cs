@@ -103,8 +103,7 @@ public class PingtuControl : MonoBehaviour {
 		for(int i = 0;i<changetime;i++)
 		{
 		// Solved means tile i shows sprite "level{n} ({i+1})" for every i.
-		var a = string.Format(string.Format("level{0} ({1})",level,i+1));
-		if(PingtuButton[i].GetComponent<tk2dSprite>().CurrentSprite.name != a)
+		if(PingtuButton[i].GetComponent<tk2dSprite>().CurrentSprite.name != string.Format("level{0} ({1})",level,i+1))
 		{
 			IsOk = false;
 			break;
@@ -158,8 +157,7 @@ public class PingtuControl : MonoBehaviour {
 	{
 		for(int i = 0;i<changetime;i++)
 		{
-			var temp1 = PingtuButton[i].GetComponent<tk2dSprite>().GetSpriteIdByName(string.Format("level{0} ({1})",level,i+1));
-			PingtuButton[i].GetComponent<tk2dSprite>().spriteId = temp1;
+			PingtuButton[i].GetComponent<tk2dSprite>().spriteId = PingtuButton[i].GetComponent<tk2dSprite>().GetSpriteIdByName(string.Format("level{0} ({1})",level,i+1));
 		}
 	}
 	
