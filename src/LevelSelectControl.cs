@@ -26,7 +26,7 @@ public class LevelSelectControl : MonoBehaviour {
 	/// <summary>
 	/// Current level number, kept in 1..11 with wraparound in both directions.
 	/// </summary>
-	private int LeftRightCondition;
+	private int CurLevel;
 	private int CurState;
 	public float MoveSpeed;
 	public Vector3 originalposition;
@@ -53,7 +53,7 @@ public class LevelSelectControl : MonoBehaviour {
 		RightButton = transform.FindChild("rightbutton").gameObject;
 		title = transform.FindChild("title").gameObject;
 
-		LeftRightCondition = 1;
+		CurLevel = 1;
 
 		PingtuUp = GameObject.Find("Up");
 		// z 0.2 keeps the puzzle's top image behind the menu. Open moves it to -0.2 to bring it in
@@ -103,7 +103,7 @@ public class LevelSelectControl : MonoBehaviour {
 		RightButton.SetActive(false);
 		Debug.Log("Open");
 		PingtuUp.transform.position = new Vector3(0,5.97f,-0.2f);
-		PingtuControl._instance.begin(LeftRightCondition);
+		PingtuControl._instance.begin(CurLevel);
 	}
 	public void close()
 	{
@@ -150,12 +150,12 @@ public class LevelSelectControl : MonoBehaviour {
 		{
 			lastclick = 0f;
 			// Wraps from level 1 back to 11. Example: 1 - 1 + 11 = 11.
-			if(LeftRightCondition>1)
-				LeftRightCondition--;
+			if(CurLevel>1)
+				CurLevel--;
 			else
 			{
-				LeftRightCondition--;
-				LeftRightCondition+=11;
+				CurLevel--;
+				CurLevel+=11;
 			}
 			// The three slots sit 12.8 units apart and all slide one slot width together.
 			iTween.MoveAdd(levelSelect1,iTween.Hash("x",12.8f,"time",1f));
@@ -170,12 +170,12 @@ public class LevelSelectControl : MonoBehaviour {
 		if(lastclick>1.1f)
 		{
 			// Wraps from 11 to 1. Example: 11 + 1 - 11 = 1.
-			if(LeftRightCondition<11)
-				LeftRightCondition++;
+			if(CurLevel<11)
+				CurLevel++;
 			else
 			{
-				LeftRightCondition++;
-				LeftRightCondition-=11;
+				CurLevel++;
+				CurLevel-=11;
 			}
 			lastclick = 0f;
 			iTween.MoveAdd(levelSelect1,iTween.Hash("x",-12.8f,"time",1f));
@@ -195,21 +195,21 @@ public class LevelSelectControl : MonoBehaviour {
 			if(levelSelect1.transform.position.x>levelSelect3.transform.position.x)
 		{
 			levelSelect1.transform.position = new Vector3(-12.8f,0f,-0.11f);
-			levelSelect1.GetComponent<tk2dSprite>().spriteId = levelSelect1.GetComponent<tk2dSprite>().GetSpriteIdByName(string.Format("level{0}",LeftRightCondition>1?LeftRightCondition-1:LeftRightCondition+10));
+			levelSelect1.GetComponent<tk2dSprite>().spriteId = levelSelect1.GetComponent<tk2dSprite>().GetSpriteIdByName(string.Format("level{0}",CurLevel>1?CurLevel-1:CurLevel+10));
 			yield break;
 		}
 		if(levelSelect2.transform.position.x>levelSelect1.transform.position.x)
 			if(levelSelect2.transform.position.x>levelSelect3.transform.position.x)
 		{
 			levelSelect2.transform.position = new Vector3(-12.8f,0f,-0.11f);
-			levelSelect2.GetComponent<tk2dSprite>().spriteId = levelSelect2.GetComponent<tk2dSprite>().GetSpriteIdByName(string.Format("level{0}",LeftRightCondition>1?LeftRightCondition-1:LeftRightCondition+10));
+			levelSelect2.GetComponent<tk2dSprite>().spriteId = levelSelect2.GetComponent<tk2dSprite>().GetSpriteIdByName(string.Format("level{0}",CurLevel>1?CurLevel-1:CurLevel+10));
 			yield break;
 		}
 		if(levelSelect3.transform.position.x>levelSelect1.transform.position.x)
 			if(levelSelect3.transform.position.x>levelSelect2.transform.position.x)
 		{
 			levelSelect3.transform.position = new Vector3(-12.8f,0f,-0.11f);
-			levelSelect3.GetComponent<tk2dSprite>().spriteId = levelSelect3.GetComponent<tk2dSprite>().GetSpriteIdByName(string.Format("level{0}",LeftRightCondition>1?LeftRightCondition-1:LeftRightCondition+10));
+			levelSelect3.GetComponent<tk2dSprite>().spriteId = levelSelect3.GetComponent<tk2dSprite>().GetSpriteIdByName(string.Format("level{0}",CurLevel>1?CurLevel-1:CurLevel+10));
 		}
 	}
 	IEnumerator RightChange()
@@ -221,21 +221,21 @@ public class LevelSelectControl : MonoBehaviour {
 			if(levelSelect1.transform.position.x<levelSelect3.transform.position.x)
 		{
 			levelSelect1.transform.position = new Vector3(12.8f,0f,-0.11f);
-			levelSelect1.GetComponent<tk2dSprite>().spriteId = levelSelect1.GetComponent<tk2dSprite>().GetSpriteIdByName(string.Format("level{0}",LeftRightCondition < 11 ?LeftRightCondition +1 :LeftRightCondition-10));
+			levelSelect1.GetComponent<tk2dSprite>().spriteId = levelSelect1.GetComponent<tk2dSprite>().GetSpriteIdByName(string.Format("level{0}",CurLevel < 11 ?CurLevel +1 :CurLevel-10));
 			yield break;
 		}
 		if(levelSelect2.transform.position.x<levelSelect1.transform.position.x)
 			if(levelSelect2.transform.position.x<levelSelect3.transform.position.x)
 		{
 			levelSelect2.transform.position = new Vector3(12.8f,0f,-0.11f);
-			levelSelect2.GetComponent<tk2dSprite>().spriteId = levelSelect2.GetComponent<tk2dSprite>().GetSpriteIdByName(string.Format("level{0}",LeftRightCondition < 11 ?LeftRightCondition +1 :LeftRightCondition-10) );
+			levelSelect2.GetComponent<tk2dSprite>().spriteId = levelSelect2.GetComponent<tk2dSprite>().GetSpriteIdByName(string.Format("level{0}",CurLevel < 11 ?CurLevel +1 :CurLevel-10) );
 			yield break;
 		}
 		if(levelSelect3.transform.position.x<levelSelect1.transform.position.x)
 			if(levelSelect3.transform.position.x<levelSelect2.transform.position.x)
 		{
 			levelSelect3.transform.position = new Vector3(12.8f,0f,-0.11f);
-			levelSelect3.GetComponent<tk2dSprite>().spriteId = levelSelect3.GetComponent<tk2dSprite>().GetSpriteIdByName(string.Format("level{0}",LeftRightCondition < 11 ?LeftRightCondition +1 :LeftRightCondition-10));
+			levelSelect3.GetComponent<tk2dSprite>().spriteId = levelSelect3.GetComponent<tk2dSprite>().GetSpriteIdByName(string.Format("level{0}",CurLevel < 11 ?CurLevel +1 :CurLevel-10));
 		}
 	}
 	
